@@ -1076,6 +1076,15 @@ namespace ReportToPDF_Settings.ViewModel
             SelectedIndex = -1;
         }
 
+        /// <summary>
+        /// Runs when a drop-down check box is ticked or cleared; the item itself rebuilds the
+        /// summary, and the drop-down is kept free of a selected item.
+        /// </summary>
+        public void Chk_CkeckedUnchecked(object sender)
+        {
+            SelectedIndex = -1;
+        }
+
         #region Cancel_Methods
 
         /// <summary>
