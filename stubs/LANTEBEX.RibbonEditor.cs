@@ -63,8 +63,9 @@ namespace LANTEBEX.RibbonEditor
                 {
                     new XElement("ImportExportXml", entities).Save(customizations);
                 }
-                organization.Solutions[solutionName] = package.ToArray();
-                return organization.Solutions[solutionName];
+                byte[] solutionZip = package.ToArray();
+                organization.Solutions[solutionName] = solutionZip;
+                return solutionZip;
             }, (solutionZip, error) => callback(this, new CRMService.ExecuteCompletedEventArgs(new OrganizationResponse("SolutionZip", solutionZip), error)));
         }
 
