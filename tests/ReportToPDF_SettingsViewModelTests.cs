@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Threading;
 using System.Xml.Linq;
 using CrmServer;
+using LANTEBEX.CRM.Service;
 using ReportToPDF_Settings.Example;
 using ReportToPDF_Settings.ViewModel;
 using Xunit;
@@ -59,6 +60,19 @@ namespace ReportToPDF_Settings.Tests
         {
             viewModel.ListboxSelected = viewModel.ListboxCollection.Single(i => i.Value == label);
             Run(viewModel.RemoveCommand);
+        }
+
+        /// <summary>
+        /// Adds a settings record for an entity that the organization lacks, which the reloaded
+        /// list box shows by its stored name with no Key.
+        /// </summary>
+        private void AddSettingOfMissingEntity(ReportToPDF_SettingsViewModel viewModel)
+        {
+            Entity setting = new Entity { LogicalName = "mtcrtp_reporttopdfsetting", Id = Guid.NewGuid() };
+            setting["mtcrtp_name"] = "new_retired";
+            _organization.Records.Add(setting);
+            viewModel.IntializeCommands();
+            _page.RunUntilIdle();
         }
 
         private static string[] Values(IEnumerable<ComboBoxItemsModel> items)
@@ -141,6 +155,13 @@ namespace ReportToPDF_Settings.Tests
             Assert.Equal(new[] { "Article", "Equipment Loan", "Supplier" }, Values(viewModel.ComboboxItems));
             Assert.False(viewModel.ShowImporIndicatort);
             Assert.False(viewModel.ShowDownloadIndicatort);
+
+            AddSettingOfMissingEntity(viewModel);
+            Tick(viewModel, true, "Supplier");
+            Run(viewModel.AddCommand);
+
+            Assert.Equal(new[] { "new_Contract", "new_Project", "new_Vehicle", "new_Supplier" }, EntityNames(_organization.Solutions[SolutionName]));
+            Assert.Equal(new[] { "Contract", "new_retired", "Project", "Supplier", "Vehicle" }, Values(viewModel.ListboxCollection));
         }
 
         [Fact]
@@ -171,6 +192,16 @@ namespace ReportToPDF_Settings.Tests
             Assert.Equal(new[] { "Contract", "Supplier" }, Values(viewModel.ListboxCollection));
             Assert.Contains("Project", Values(viewModel.ComboboxItems));
             Assert.False(viewModel.ShowRemovingIndicatort);
+
+            AddSettingOfMissingEntity(viewModel);
+            Remove(viewModel, "Supplier");
+            Assert.Equal(new[] { "new_Contract" }, EntityNames(_organization.Solutions[SolutionName]));
+            Assert.Equal(new[] { "new_contract", "new_retired" }, SettingsRecordNames());
+
+            Remove(viewModel, "new_retired");
+            Assert.Equal(new[] { "new_contract", "new_retired" }, SettingsRecordNames());
+            Assert.False(viewModel.ShowRemovingIndicatort);
+            Assert.True(viewModel.ShowDataSettingCompletedIndicatort);
         }
 
         [Fact]

@@ -403,8 +403,8 @@ namespace ReportToPDF_Settings.ViewModel
                     Entity temp = coll.Entities[i];
                     ListBoxItemsModel ListBoxItems = new ListBoxItemsModel();
                     // The stored mtcrtp_name is used as the fallback text. If no metadata matches,
-                    // Key stays null, and null-key entries are skipped by the combobox filter and
-                    // by Remove.
+                    // Key stays null, and null-key entries are skipped by the combobox filter, by
+                    // Add and by Remove.
                     ListBoxItems.Value = temp["mtcrtp_name"].ToString();
                     foreach (EntityMetadata item in Entities)
                 {
@@ -525,7 +525,7 @@ namespace ReportToPDF_Settings.ViewModel
                     {
                         foreach (EntityMetadata entities in Entities)
                         {
-                            if (((ListboxCollection)[i].Key).ToString() == entities.LogicalName.ToString())
+                            if ((ListboxCollection)[i].Key != null && ((ListboxCollection)[i].Key).ToString() == entities.LogicalName.ToString())
                             {
                                 EntityName[q] = entities.SchemaName.ToString();
                                 EntityLogicalName[q] = entities.LogicalName.ToString();
@@ -555,6 +555,9 @@ namespace ReportToPDF_Settings.ViewModel
                         }
                     }
                 }
+                // List box entries without a Key are skipped above, so only the q types found go to Import.
+                Array.Resize(ref EntityName, q);
+                Array.Resize(ref EntityLogicalName, q);
                 // The {0} placeholders are not formatted here; the XML is handed to Import as is.
                 var importingXmles = XElement.Parse
                     (@"<CustomAction Id=""Mscrm.Form.{0}.MainTab.ExportData.PDF"" Location=""Mscrm.Form.{0}.MainTab.ExportData.Controls._children"" Sequence=""30"">
@@ -799,8 +802,8 @@ namespace ReportToPDF_Settings.ViewModel
                     ShowBusyIndicator = false;
                     ShowRemovingIndicatort = true;
                     // Re-imports the ribbon changes for every remaining type except the selected
-                    // one. The arrays are sized Count - 1; for example, with 4 entries in the list
-                    // box and one selected, 3 types are passed to Import.
+                    // one. The arrays are sized Count - 1, then cut to the types found; for example,
+                    // with 4 entries in the list box and one selected, 3 types are passed to Import.
                     if (ListboxSelected != null && (ListboxSelected).Key != null && (ListboxCollection).Count > 1)
                     {
                         short a = 0;
@@ -808,7 +811,7 @@ namespace ReportToPDF_Settings.ViewModel
                         R_EntityName_ARemoved = new string[(ListboxCollection).Count - 1];
                         for (short i = 0; i < (ListboxCollection).Count; i++)
                         {
-                            if (((ListboxCollection)[i].Key).ToString() != (ListboxSelected.Key).ToString())
+                            if ((ListboxCollection)[i].Key != null && ((ListboxCollection)[i].Key).ToString() != (ListboxSelected.Key).ToString())
                             {
                                 foreach (EntityMetadata entities in Entities)
                                 {
@@ -822,6 +825,8 @@ namespace ReportToPDF_Settings.ViewModel
                                 }
                             }
                         }
+                        Array.Resize(ref R_EntityLogicalName_ARemoved, a);
+                        Array.Resize(ref R_EntityName_ARemoved, a);
                         var importingXmles = XElement.Parse
                             (@"<CustomAction Id=""Mscrm.Form.{0}.MainTab.ExportData.PDF"" Location=""Mscrm.Form.{0}.MainTab.ExportData.Controls._children"" Sequence=""30"">
                     <CommandUIDefinition>
@@ -917,6 +922,12 @@ namespace ReportToPDF_Settings.ViewModel
                         ribeditor.Import("MTCRTP_ReportToPDFSettings", R_EntityName_ARemoved,
                             R_EntityLogicalName_ARemoved, OnlyInGird_importingXmles, OnlyInGrid_commandDefneXmles, onlyInGird_EnableRules, empty, GridFlags, FormFlags,
                              respReturntoRemove, serviceUrl, isNew);
+                    }
+                    else
+                    {
+                        // Nothing to remove: the page indicators are put back as they were.
+                        ShowRemovingIndicatort = false;
+                        ShowDataSettingCompletedIndicatort = true;
                     }
 
                 }
