@@ -22,7 +22,7 @@ namespace ReportToPDF_Settings.ViewModel
             set
             {
                 _isChecked = value;
-                OnPropertyChanged(value, _value);
+                OnPropertyChanged(value, "IsChecked");
             }
         }
 
@@ -47,7 +47,7 @@ namespace ReportToPDF_Settings.ViewModel
             set
             {
                 _value = value;
-                OnPropertyChanged(_isChecked, value);
+                OnPropertyChanged(_isChecked, "Value");
             }
         }
 

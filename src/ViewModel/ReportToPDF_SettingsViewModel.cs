@@ -357,6 +357,12 @@ namespace ReportToPDF_Settings.ViewModel
 
         public void reqcomp(AsyncCompletedEventArgs e, object ObjectState)
         {
+            if (e.Cancelled || e.Error != null)
+            {
+                MessageBox.Show(e.Cancelled ? "Cancelled the request" : "Error : \n" + e.Error.Message.ToString());
+                ShowRetrievingIndicatort = false;
+                return;
+            }
             Entities = new ObservableCollection<EntityMetadata>((IEnumerable<EntityMetadata>)((ExecuteCompletedEventArgs)e).Result["EntityMetadata"]);
              // Only customizable, non-activity types that are valid for Advanced Find are kept,
              // and they must be custom or kbarticle; a null IsCustomEntity also passes. Requiring
@@ -388,6 +394,12 @@ namespace ReportToPDF_Settings.ViewModel
 
         public void RetrExistingRecCompleted(AsyncCompletedEventArgs e, object ObjectState)
         {
+            if (e.Cancelled || e.Error != null)
+            {
+                MessageBox.Show(e.Cancelled ? "Cancelled the request" : "Error : \n" + e.Error.Message.ToString());
+                ShowRetrievingIndicatort = false;
+                return;
+            }
             // ListboxCollection and Temp are the same instance until the sorted copy replaces it
             // below. With zero records, the list box stays bound to the empty Temp.
             ListboxCollection = new ObservableCollection<ListBoxItemsModel>();
@@ -741,7 +753,7 @@ namespace ReportToPDF_Settings.ViewModel
                     MessageBox.Show("Error : \n" + e.Error.Message.ToString());
             }
             else
-                MessageBox.Show("Cancelled the request:" + e.Error.Message.ToString());
+                MessageBox.Show("Cancelled the request");
         }
 
 
@@ -1058,7 +1070,7 @@ namespace ReportToPDF_Settings.ViewModel
             }
             else
             {
-                MessageBox.Show("Cancelled the Importing" + e.UserState.ToString());
+                MessageBox.Show("Cancelled the Importing");
             }
         }
 
