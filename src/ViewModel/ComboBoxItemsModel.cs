@@ -55,13 +55,12 @@ namespace ReportToPDF_Settings.ViewModel
 
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
-        public void OnPropertyChanged(bool property, string EntityName) {
+        public void OnPropertyChanged(bool isChecked, string propertyName) {
             if (this.PropertyChanged != null)
-                this.PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(EntityName));
+                this.PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             // The locator keeps its view model in a static field, so this new instance reaches the
             // same one the page binds to.
             ViewModel.ViewModelLocator locator = new ViewModel.ViewModelLocator();
-            ReportToPDF_SettingsViewModel tvm = locator.ReportToPDF_SettingsViewModel;
             // Until the items list is set, both summaries are left unchanged.
             if (locator.ReportToPDF_SettingsViewModel.ComboboxItems != null) {
                 List<ComboBoxItemsModel> list = locator.ReportToPDF_SettingsViewModel.ComboboxItems.Where(i => i.IsChecked == true).ToList();
